@@ -117,9 +117,9 @@ namespace tuberias
 
                         formt[tmo] = formula;
 						Ret[tmo]=Re;
-						if (tramos[tmo,3]!=0)
+						if (tramos[tmo,11]!=0)
 							if (V40<45*Math.Pow(1/De,0.5)) av1=1;
-						if (tramos[tmo,4]!=0)
+						if (tramos[tmo,12]!=0)
 							if (V40<45*Math.Pow(1/De,0.5)) av2=1;
 					}
 					i=0;
@@ -177,9 +177,9 @@ namespace tuberias
 
                     formt[tmo] = formula;
 					Ret[tmo]=Re;
-					if (tramos[tmo,3]!=0)
+					if (tramos[tmo,11]!=0)
 						if (V40<45*Math.Pow(1/De,0.5)) av1=1;
-					if (tramos[tmo,4]!=0)
+					if (tramos[tmo,12]!=0)
 						if (V40<45*Math.Pow(1/De,0.5)) av2=1;
 				}
 			}
