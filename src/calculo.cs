@@ -43,8 +43,8 @@ namespace tuberias
 			for (tmo=0;tmo<ntmo;tmo++)
 			{
 				i=0;
-				while (tramos[tmo,4]+0.01>=D40[i] && i+1<ND40) i=i+1;
-				i=i-1;
+				while (i<ND40 && tramos[tmo,4]+0.01>=D40[i]) i=i+1;
+				if (i>0) i=i-1;
 				FT=fT[i];
 				DI40[tmo]=Di40[i];
 				K40[tmo]=0;

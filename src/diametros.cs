@@ -81,26 +81,28 @@ namespace tuberias
         {
             // Reads the workbook from the working directory; HDR=NO keeps the first sheet rows as
             // data, and IMEX=1 reads mixed columns as text.
-            OleDbConnection connection = new OleDbConnection("provider=Microsoft.Jet.OLEDB.4.0;data source=book.xls;Extended Properties=\"Excel 8.0;HDR=NO;IMEX=1;\"");
+            using (OleDbConnection connection = new OleDbConnection("provider=Microsoft.Jet.OLEDB.4.0;data source=book.xls;Extended Properties=\"Excel 8.0;HDR=NO;IMEX=1;\""))
+            {
             
-            connection.Open();
+                connection.Open();
             
-            OleDbDataAdapter adapter = new OleDbDataAdapter("SELECT * FROM [Inglesa$]",connection);
+                OleDbDataAdapter adapter = new OleDbDataAdapter("SELECT * FROM [Inglesa$]",connection);
             
-            DataSet myDataSet = new DataSet();
-            DataTable dt = new DataTable();
-            adapter.Fill(dt);
-            dataGridView1.DataSource = dt.DefaultView;
-            DataGridViewCellStyle cellFormat = new DataGridViewCellStyle();
-            cellFormat.Font = new System.Drawing.Font(dataGridView1.Font, System.Drawing.FontStyle.Bold);
-            // Assumes the sheet holds at least two rows and three columns; fewer makes these
-            // indexers throw.
-            dataGridView1.Rows[0].DefaultCellStyle = cellFormat;
-            dataGridView1.Rows[1].DefaultCellStyle = cellFormat;
-            dataGridView1.Columns[2].DefaultCellStyle = cellFormat;
-            // Freezing column 2 keeps it and the columns left of it visible while scrolling
-            // sideways.
-            dataGridView1.Columns[2].Frozen = true;
+                DataSet myDataSet = new DataSet();
+                DataTable dt = new DataTable();
+                adapter.Fill(dt);
+                dataGridView1.DataSource = dt.DefaultView;
+                DataGridViewCellStyle cellFormat = new DataGridViewCellStyle();
+                cellFormat.Font = new System.Drawing.Font(dataGridView1.Font, System.Drawing.FontStyle.Bold);
+                // Assumes the sheet holds at least two rows and three columns; fewer makes these
+                // indexers throw.
+                dataGridView1.Rows[0].DefaultCellStyle = cellFormat;
+                dataGridView1.Rows[1].DefaultCellStyle = cellFormat;
+                dataGridView1.Columns[2].DefaultCellStyle = cellFormat;
+                // Freezing column 2 keeps it and the columns left of it visible while scrolling
+                // sideways.
+                dataGridView1.Columns[2].Frozen = true;
+            }
 
         }
 

@@ -8,7 +8,7 @@ using ExcelDataReader;
 
 namespace System.Data.OleDb
 {
-    public class OleDbConnection
+    public class OleDbConnection : IDisposable
     {
         internal string archivo;
 
@@ -20,6 +20,11 @@ namespace System.Data.OleDb
         public void Open()
         {
             if (!File.Exists(archivo)) throw new FileNotFoundException("No se encuentra el libro", archivo);
+        }
+
+        // Nothing stays open: Fill opens the workbook and closes it again.
+        public void Dispose()
+        {
         }
     }
 

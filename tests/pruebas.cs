@@ -139,6 +139,7 @@ namespace tuberias
         }
 
         [Theory]
+        [InlineData(10.0, 45 * 0.027)]
         [InlineData(202.7, 45 * 0.014)]
         [InlineData(254.5, 35 * 0.014)]
         [InlineData(381.0, 25 * 0.013)]
