@@ -88,7 +88,6 @@ namespace tuberias
             
                 OleDbDataAdapter adapter = new OleDbDataAdapter("SELECT * FROM [Inglesa$]",connection);
             
-                DataSet myDataSet = new DataSet();
                 DataTable dt = new DataTable();
                 adapter.Fill(dt);
                 dataGridView1.DataSource = dt.DefaultView;
